@@ -553,6 +553,7 @@ public class mainMenu : MonoBehaviour
     {
         levelSelectionPanel.SetActive(false);
         progressPanel.SetActive(true);
+        SceneManager.LoadScene(2);
     }
 
     public void modeUnlockOkClick()
