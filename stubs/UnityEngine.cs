@@ -58,7 +58,6 @@ namespace UnityEngine
             foreach (Type type in types.Where(t => !typeof(Transform).IsAssignableFrom(t))) AddComponent(type);
         }
 
-        public GameObject gameObject => this;
         public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -122,7 +121,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         internal override bool Dead => gameObject is null || gameObject.destroyed;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
@@ -332,8 +331,8 @@ namespace UnityEngine
     }
 
     public enum SystemLanguage { Chinese, English, ChineseSimplified, ChineseTraditional }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large, InversedLarge, Small, InversedSmall }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+    public enum AndroidActivityIndicatorStyle { InversedSmall }
 
     public static class Application
     {
