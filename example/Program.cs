@@ -103,16 +103,16 @@ public static class Program
     {
         foreach (string message in messages)
         {
-            a.SendMessage(message, Contact(a, b, a, speed));
-            b.SendMessage(message, Contact(b, a, a, speed));
+            a.SendMessage(message, Contact(a, b, a.transform.position, speed));
+            b.SendMessage(message, Contact(b, a, a.transform.position, speed));
         }
     }
 
-    static Collision Contact(GameObject self, GameObject other, GameObject touched, float speed) => new Collision
+    static Collision Contact(GameObject self, GameObject other, Vector3 point, float speed) => new Collision
     {
         gameObject = other,
         relativeVelocity = new Vector3(0, 0, speed),
-        contacts = new[] { new ContactPoint { point = touched.transform.position, thisCollider = Body(self), otherCollider = Body(other) } }
+        contacts = new[] { new ContactPoint { point = point, thisCollider = Body(self), otherCollider = Body(other) } }
     };
 
     static void Trigger(GameObject a, GameObject b, string message)

@@ -51,7 +51,9 @@ public static class Scenes
 
         GameObject forklift = new GameObject("Forklift", typeof(LifterTriggerWithPallet));
         forklift.tag = "Player";
-        Fill(forklift.AddComponent<ParkingController>());
+        ParkingController parking = forklift.AddComponent<ParkingController>();
+        Fill(parking);
+        Hide(parking.hitEffect);
         GameObject fork = Make("Fork", forklift);
         forkOperations operations = fork.AddComponent<forkOperations>();
         operations.fork = fork.transform;

@@ -89,7 +89,7 @@ public class LevelTests : GameTest
         Assert.Equal(40 * 0.00008f, fork.forkRightArm.localPosition.z, 5);
         Do("axis Horizontal -1", "wait 2");
         Assert.Equal(-10, fork.x);
-        Assert.Equal(-10 * 0.00008f, fork.forkLeftArm.localPosition.z * -1, 5);
+        Assert.Equal(10 * 0.00008f, fork.forkLeftArm.localPosition.z, 5);
     }
 
     [Fact]
@@ -139,10 +139,11 @@ public class LevelTests : GameTest
         forklift.position = new Vector3(0, 0, 8);
         Do("wait 0.1", "hit Forklift Wall 1", "hit Forklift Pallet 5", "hit Forklift Wall 2.5");
         Assert.Equal(0, GameControllerParking.rewind.rewindsUsed);
-        Assert.False(Shown("hitEffect") && Find("hitEffect").transform.position.z == 8);
+        Assert.False(Shown("hitEffect"));
         Do("hit Forklift Wall 3");
         Assert.Equal(1, GameControllerParking.rewind.rewindsUsed);
         Assert.Equal(Vector3.zero, forklift.position);
+        Assert.True(Shown("hitEffect"));
         Assert.Equal(8, Find("hitEffect").transform.position.z);
         Assert.False(levelManager.islevelFailed);
         Do("hit Forklift Wall 3");
