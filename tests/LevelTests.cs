@@ -236,6 +236,13 @@ public class LevelTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Shown("resumeButton") || Shown("backgroundImg"));
         Assert.Equal(1f, AudioListener.volume);
+        // resumed before the pause's freeze, paused again before the resume's clean-up
+        Do("click pauseGame", "wait 0.3", "click resumeGame", "wait 1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Shown("backgroundImg"));
+        Do("click pauseGame", "wait 0.1", "click resumeGame", "wait 0.2", "click pauseGame", "wait 1");
+        Assert.True(Shown("backgroundImg") && Shown("resumeButton"));
+        Assert.Equal(0f, AudioListener.volume);
     }
 
     [Fact]

@@ -140,6 +140,9 @@ public class MenuTests : GameTest
         Do("click backToPlayMenuClickFromOptionMenu");
         Assert.False(Shown("optionPanel"));
         Assert.True(Shown("camOrbitPanel"));
+        // the slider comes back where it was left
+        Do("click playClick", "wait 1", "click modeBttonClick 1", "select 1", "click loadLvlByName", "wait 4", "click loadMainMenu", "wait 1");
+        Assert.Equal(0.5f, Get<Slider>("sound").value, 3);
     }
 
     [Fact]

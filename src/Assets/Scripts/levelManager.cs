@@ -372,6 +372,7 @@ public class levelManager : MonoBehaviour
 
         AudioListener.volume = 0f;
 
+        CancelInvoke("bbb");
         Invoke("aaa", 0.7f);
         if (PlayerPrefs.GetInt("LevelsPlayed") >= 0 )
         {
@@ -390,6 +391,7 @@ public class levelManager : MonoBehaviour
     {
         LoadingPanel.SetActive(true);
         HideBanner_clickGM();
+        CancelInvoke("aaa");
         Time.timeScale = 1f;
         TransitionHelper.TransitionOut(resumeButton);
         TransitionHelper.TransitionOut(pausepackage1);

@@ -169,7 +169,7 @@ public class mainMenu : MonoBehaviour
             PlayerPrefs.SetFloat("Sound", 0.3f);
         }
 
-        sound.value = PlayerPrefs.GetFloat("Sound");
+        sound.value = PlayerPrefs.GetFloat("Sound") / 0.4f;
         music.value = PlayerPrefs.GetFloat("Music");
 		if (PlayerPrefs.GetInt("AutoControl") == 1)
 		{
