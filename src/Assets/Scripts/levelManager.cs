@@ -347,7 +347,7 @@ public class levelManager : MonoBehaviour
             }
         }
     }
-    void aaa()
+    void freezeTime()
     {
         Time.timeScale = 0;
     }
@@ -372,8 +372,8 @@ public class levelManager : MonoBehaviour
 
         AudioListener.volume = 0f;
 
-        CancelInvoke("bbb");
-        Invoke("aaa", 0.7f);
+        CancelInvoke("hidePauseBackground");
+        Invoke("freezeTime", 0.7f);
         if (PlayerPrefs.GetInt("LevelsPlayed") >= 0 )
         {
             if (checkads == 0)
@@ -382,7 +382,7 @@ public class levelManager : MonoBehaviour
             }
         }
     }
-    void bbb()
+    void hidePauseBackground()
     {
         backgroundImg.SetActive(false);
         AudioListener.volume = 1f;
@@ -391,14 +391,14 @@ public class levelManager : MonoBehaviour
     {
         LoadingPanel.SetActive(true);
         HideBanner_clickGM();
-        CancelInvoke("aaa");
+        CancelInvoke("freezeTime");
         Time.timeScale = 1f;
         TransitionHelper.TransitionOut(resumeButton);
         TransitionHelper.TransitionOut(pausepackage1);
         TransitionHelper.TransitionOut(menuButton);
         TransitionHelper.TransitionOut(restartButton);
         TransitionHelper.TransitionOut(SettingButton);
-        Invoke("bbb", 0.5f);
+        Invoke("hidePauseBackground", 0.5f);
         if (PlayerPrefs.GetInt("LevelsPlayed") > 1)
         {
             if (checkads == 0)
@@ -679,7 +679,7 @@ public class levelManager : MonoBehaviour
             TransitionHelper.TransitionIn(menuButton);
             TransitionHelper.TransitionIn(restartButton);
             TransitionHelper.TransitionIn(package2);
-            Invoke("aaa", 1f);
+            Invoke("freezeTime", 1f);
             if (PlayerPrefs.GetInt("LevelsPlayed") >= 0)
             {
                 if (checkads == 0)
@@ -754,7 +754,7 @@ public class levelManager : MonoBehaviour
             TransitionHelper.TransitionIn(restartButton);
             TransitionHelper.TransitionIn(package2);
 
-            Invoke("aaa", 2f);
+            Invoke("freezeTime", 2f);
 
             if (PlayerPrefs.GetInt("LevelsPlayed") >= 0)
             {
