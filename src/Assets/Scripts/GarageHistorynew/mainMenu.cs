@@ -240,12 +240,12 @@ public class mainMenu : MonoBehaviour
 		if (PlayerPrefs.GetInt("Next") == 1)
 		{
 			camOrbitPanel.SetActive(false);
-			Invoke("ap", 0.48f);
+			Invoke("showModeSelection", 0.48f);
 			PlayerPrefs.SetInt("Next", 0);
 		}
 		else
 		{
-			InvokeRepeating("c", 0, 0.001f);
+			InvokeRepeating("shrinkModeUnlockPanel", 0, 0.001f);
 			camOrbitPanel.SetActive(true);
 			ScreenFade.Fade(1f, 0f, 0.8f, 0f, true);
 			modeSelectionPanel.SetActive(false);
@@ -276,7 +276,7 @@ public class mainMenu : MonoBehaviour
         levelSelectionPanel.SetActive(true);
     }
 
-    void aca()
+    void hideLevelSelectionPanel()
     {
         showMenuTransitions();
         levelSelectionPanel.SetActive(false);
@@ -288,7 +288,7 @@ public class mainMenu : MonoBehaviour
             i.fadeOutButton();
         }
 
-        Invoke("aca", 0.48f);
+        Invoke("hideLevelSelectionPanel", 0.48f);
     }
 	private void Update()
 	{
@@ -298,7 +298,7 @@ public class mainMenu : MonoBehaviour
 			scrollpanel.horizontalNormalizedPosition += 0.001f;
 	}
 
-	void ap()
+	void showModeSelection()
     {
         Invoke("transInBack", .6f);
         ScreenFade.Fade(1f, 0f, 0.8f, 0f, true);
@@ -312,11 +312,11 @@ public class mainMenu : MonoBehaviour
 		playButton_Blinking.SetActive(false);
 		Analytics.CustomEvent("MenuPlayBtn_click");
         camOrbitPanel.SetActive(false);
-        Invoke("ap", .48f);
+        Invoke("showModeSelection", .48f);
     }
     public void backToPlayMenuClick()
     {
-        InvokeRepeating("c", 0, .001f);
+        InvokeRepeating("shrinkModeUnlockPanel", 0, .001f);
         camOrbitPanel.SetActive(true);
         ScreenFade.Fade(1f, 0f, 0.8f, 0f, true);
         modeSelectionPanel.SetActive(false);
@@ -326,7 +326,7 @@ public class mainMenu : MonoBehaviour
     {
     }
 
-    void sp()
+    void showModeSelectionFromLevels()
     {
         Invoke("transInBack", .6f);
         ScreenFade.Fade(1f, 0f, 0.8f, 0f, true);
@@ -334,7 +334,7 @@ public class mainMenu : MonoBehaviour
     }
     public void backToModeSelectionPanel()
     {
-        Invoke("sp", .48f);
+        Invoke("showModeSelectionFromLevels", .48f);
         levelSelectionPanel.SetActive(false);
     }
 	public void backToPlayMenuClickFromOptionMenu()
@@ -344,7 +344,7 @@ public class mainMenu : MonoBehaviour
 		optionPanel.SetActive(false);
 		storePanel.SetActive(false);
 	}
-	void op()
+	void showOptionPanel()
     {
         ScreenFade.Fade(1f, 0f, 0.8f, 0f, true);
         optionPanel.SetActive(true);
@@ -352,10 +352,10 @@ public class mainMenu : MonoBehaviour
     public void optionClick()
     {
         camOrbitPanel.SetActive(false);
-        Invoke("op", .48f);
+        Invoke("showOptionPanel", .48f);
 		CcClass.post_show_inter(1, 1L);
 	}
-    void sto()
+    void showStorePanel()
     {
         ScreenFade.Fade(1f, 0f, 0.8f, 0f, true);
         storePanel.SetActive(true);
@@ -363,7 +363,7 @@ public class mainMenu : MonoBehaviour
     public void storeClick()
     {
         camOrbitPanel.SetActive(false);
-        Invoke("sto", .48f);
+        Invoke("showStorePanel", .48f);
 		CcClass.post_show_inter(1, 1L);
 	}
     public void soundVolChanged()
@@ -448,24 +448,24 @@ public class mainMenu : MonoBehaviour
 
 
 
-    void b()
+    void growModeUnlockPanel()
     {
         if (modeUnlockBuyPanel.transform.localScale.y <= 1)
         {
             modeUnlockBuyPanel.transform.localScale += new Vector3(.009f, .009f, .009f);
         }
         else
-            CancelInvoke("b");
+            CancelInvoke("growModeUnlockPanel");
     }
 
-    void c()
+    void shrinkModeUnlockPanel()
     {
         if (modeUnlockBuyPanel.transform.localScale.y >= 0)
         {
             modeUnlockBuyPanel.transform.localScale -= new Vector3(.01f, .01f, .01f);
         }
         else
-            CancelInvoke("c");
+            CancelInvoke("shrinkModeUnlockPanel");
     }
 
     public void modeBttonClick(int n)
@@ -483,7 +483,7 @@ public class mainMenu : MonoBehaviour
                 modeUnlockText.text = "Please Play First 10 Regular Mode Levels To Unlock This MODE";
             }
             gameObject.transform.localScale = Vector3.zero;
-            InvokeRepeating("b", 0, .001f);
+            InvokeRepeating("growModeUnlockPanel", 0, .001f);
             Invoke("modeUnlockOkClick", 3f);
         }
         else if (n == 3 && PlayerPrefs.GetInt("challangingLevelsCompleted") == 0)
@@ -497,7 +497,7 @@ public class mainMenu : MonoBehaviour
                 modeUnlockText.text = "Please Play First 20 Classic Mode Levels To Unlock This MODE";
             }
             gameObject.transform.localScale = Vector3.zero;
-            InvokeRepeating("b", 0, .001f);
+            InvokeRepeating("growModeUnlockPanel", 0, .001f);
             Invoke("modeUnlockOkClick", 3f);
         }
         else
@@ -558,7 +558,7 @@ public class mainMenu : MonoBehaviour
 
     public void modeUnlockOkClick()
     {
-        InvokeRepeating("c", 0, 0.001f);
+        InvokeRepeating("shrinkModeUnlockPanel", 0, 0.001f);
     }
 
     void setChineseLanguage()
