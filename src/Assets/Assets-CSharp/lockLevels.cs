@@ -23,7 +23,7 @@ public class lockLevels : MonoBehaviour
         for (int i = 0; i < levelButtons.Length; i++)
         {
             RectTransform savedRect = levelButtons[i].GetComponent<RectTransform>();
-            Button lockedButton = Instantiate(lockButton, Vector3.zero, Quaternion.identity) as Button;
+            Button lockedButton = Instantiate(lockButton, Vector3.zero, Quaternion.identity);
             lockedButtons[i] = lockedButton;
             lockedButton.gameObject.name = levelButtons[i].gameObject.name + "(Clone)";
             RectTransform rect = lockedButton.GetComponent<RectTransform>();

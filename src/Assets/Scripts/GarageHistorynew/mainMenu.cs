@@ -210,8 +210,8 @@ public class mainMenu : MonoBehaviour
             vibrationControl.sprite = vibration1;
         }
 
-        levelButtonsImage = buttonsParent.GetComponentsInChildren<Image>() as Image[];
-        levelSelectionButtonsTransitions = buttonsParent.GetComponentsInChildren<ButtonFadeInFadeOut>() as ButtonFadeInFadeOut[];
+        levelButtonsImage = buttonsParent.GetComponentsInChildren<Image>();
+        levelSelectionButtonsTransitions = buttonsParent.GetComponentsInChildren<ButtonFadeInFadeOut>();
 
         if (PlayerPrefs.GetInt("classicLevelsCompleted") > 0 || PlayerPrefs.GetInt("MODE2") == 1)
         {
