@@ -16,7 +16,7 @@ public class LevelTests : GameTest
     static string Text(string name) => Get<Text>(name).text;
 
     [Fact]
-    public void G1_LevelStartsWithItsObjectiveControlsAndRewinds()
+    public void LevelStartsWithItsObjectiveControlsAndRewinds()
     {
         OpenLevel(1, ("LevelsPlayed", 2), ("Controls", 1));
         Do("wait 1.1");
@@ -46,7 +46,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G2_JoystickButtonsAndGroundMoveOrStopTheFork()
+    public void JoystickButtonsAndGroundMoveOrStopTheFork()
     {
         OpenLevel(2);
         forkOperations fork = forkOperations.Static;
@@ -115,7 +115,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G3_ForksInThePalletShowItsArrowCameraAndSquareIt()
+    public void ForksInThePalletShowItsArrowCameraAndSquareIt()
     {
         OpenLevel(2, ("AutoControl", 1));
         Do("enter Forklift Front", "stay Forklift Front");
@@ -131,7 +131,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G4_HardHitsTakeARewindThenFailTheLevel()
+    public void HardHitsTakeARewindThenFailTheLevel()
     {
         OpenLevel(2);
         Do("wait 1.4");
@@ -164,7 +164,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G5_TheForkliftOpensOnlyItsWarehouseDoor()
+    public void TheForkliftOpensOnlyItsWarehouseDoor()
     {
         OpenLevel(2);
         Do("wait 3", "enter Pallet Warehouse1", "enter Forklift Warehouse2", "wait 2");
@@ -180,7 +180,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G6_PalletSetDownInTheDropZoneCompletesTheLevel()
+    public void PalletSetDownInTheDropZoneCompletesTheLevel()
     {
         OpenLevel(1);
         Do("axis Vertical 1", "wait 0.5", "stay Pallet DropZone");
@@ -224,7 +224,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G7_PauseStopsTimeAndResumeRestoresIt()
+    public void PauseStopsTimeAndResumeRestoresIt()
     {
         OpenLevel(1);
         Do("click pauseGame");
@@ -246,7 +246,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G8_LevelFailedShowsItsPanelAndLogs()
+    public void LevelFailedShowsItsPanelAndLogs()
     {
         OpenLevel(2);
         Do("click levelFailed");
@@ -264,7 +264,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G9_RestartNextLevelAndMainMenuLoadTheirScenes()
+    public void RestartNextLevelAndMainMenuLoadTheirScenes()
     {
         OpenLevel(1, ("LevelsPlayed", 4));
         levelManager first = Manager;
@@ -290,7 +290,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G10_TimerRunsOutAndOffersAVideo()
+    public void TimerRunsOutAndOffersAVideo()
     {
         OpenLevel(2);
         Do("click useTime 31.5", "wait 1.2");
@@ -327,7 +327,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G11_ControlsSwitchTheCarController()
+    public void ControlsSwitchTheCarController()
     {
         OpenLevel(2);
         RCC_MobileButtons controls = Get<RCC_MobileButtons>("RCC_MobileButtons");
@@ -344,7 +344,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G12_AutoAndManualSwitchThePalletAlignment()
+    public void AutoAndManualSwitchThePalletAlignment()
     {
         OpenLevel(2);
         paletPOs pallet = Get<paletPOs>("Pallet");
@@ -360,7 +360,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G13_LevelStorePackagesStayUnpaid()
+    public void LevelStorePackagesStayUnpaid()
     {
         OpenLevel(2);
         Do("click package1_click", "click package2_click");
@@ -370,7 +370,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G14_RateUsOpensTheStorePageOnlyWhenOnline()
+    public void RateUsOpensTheStorePageOnlyWhenOnline()
     {
         OpenLevel(2);
         Find("RateUs_Panel").SetActive(true);
@@ -387,7 +387,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void G15_ObjectivesAndExtraForkButtons()
+    public void ObjectivesAndExtraForkButtons()
     {
         OpenLevel(2);
         Do("click packageDelivered");

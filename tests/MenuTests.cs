@@ -14,7 +14,7 @@ public class MenuTests : GameTest
     static int UnlockedButtons() => Enumerable.Range(1, 20).Count(i => Find(i.ToString()).activeSelf);
 
     [Fact]
-    public void M1_MenuOpensWithFirstRunSettings()
+    public void MenuOpensWithFirstRunSettings()
     {
         OpenMenu();
         Assert.Equal(0.3f, PlayerPrefs.GetFloat("Sound"));
@@ -27,7 +27,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M1_MenuAppliesSavedSettingsLanguageAndNext()
+    public void MenuAppliesSavedSettingsLanguageAndNext()
     {
         Open(1, ("fF", 1), ("Controls", 1), ("vibration", 1), ("AutoControl", 1), ("MODE2", 1), ("challangingLevelsCompleted", 1), ("Next", 1));
         Application.systemLanguage = SystemLanguage.ChineseSimplified;
@@ -43,7 +43,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M2_PlayStopsTheBlinkingAndShowsTheModes()
+    public void PlayStopsTheBlinkingAndShowsTheModes()
     {
         OpenMenu();
         Image blinking = Get<Image>("playButton_Blinking");
@@ -61,7 +61,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M3_ModesOpenTheirLevelsOrTheUnlockMessage()
+    public void ModesOpenTheirLevelsOrTheUnlockMessage()
     {
         OpenMenu();
         Do("click modeBttonClick 2", "wait 2.5");
@@ -94,7 +94,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M4_LevelSelectLoadsTheChosenLevel()
+    public void LevelSelectLoadsTheChosenLevel()
     {
         OpenMenu();
         Do("click modeBttonClick 1", "click loadLvlByName", "wait 1");
@@ -113,7 +113,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M5_OptionsAreSaved()
+    public void OptionsAreSaved()
     {
         OpenMenu();
         Do("click optionClick", "wait 0.5");
@@ -146,7 +146,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M6_StorePurchasesStayUnpaid()
+    public void StorePurchasesStayUnpaid()
     {
         OpenMenu();
         Do("click storeClick", "wait 0.5");
@@ -172,7 +172,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M7_ArrowsScrollTheLevelListWithinItsBounds()
+    public void ArrowsScrollTheLevelListWithinItsBounds()
     {
         OpenMenu();
         ScrollRect list = Get<ScrollRect>("scrollpanel");
@@ -187,7 +187,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M8_DraggingTheOrbitPanelChangesTheView()
+    public void DraggingTheOrbitPanelChangesTheView()
     {
         OpenMenu();
         Do("drag 120");
@@ -199,7 +199,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M9_PrivacyPolicyAndEventsAreSent()
+    public void PrivacyPolicyAndEventsAreSent()
     {
         OpenMenu();
         Do("click privacypolicy", "click firebaseEvent menu_open");
